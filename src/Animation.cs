@@ -54,6 +54,20 @@ namespace PINK
 		/// <seealso cref="PINK.AnimConfig"></seealso>
 		protected bool bAnimDone;
 
+		/// <param name="motionType">Motion configuration number to start with</param>
+		/// <param name="texture">Texture holding one motion a row</param>
+		/// <param name="animCfg">Animation configuration</param>
+		public Animation(int motionType, Texture texture, AnimConfig animCfg)
+		{
+			this.texture=texture;
+			animConfig=animCfg;
+			lastMotion=animConfig.getMotion(motionType).type;
+			frameNumber=0;
+			timeDisplayed=0;
+			bAnimDone=false;
+			srcRect=new Rectangle(0,animConfig.getMotion(lastMotion).rowNumber*animConfig.Height,animConfig.Width,animConfig.Height);
+		}
+
 		/// <summary>
 		/// Update animation. Main Loop should call it every iteration
 		/// </summary>
@@ -100,6 +114,17 @@ namespace PINK
 				if(motion.type!=0)
 					bDirection=bDirLeft;
 			}
+		}
+
+		/// <summary>
+		/// Update animation and pick the frame shown: column frameNumber in the row of the motion now playing
+		/// </summary>
+		/// <param name="motionType">Motion configuration number requested</param>
+		///	<param name="bDirLeft">Direction of the motion</param>
+		public void Animate(int motionType,bool bDirLeft)
+		{
+			UpdateAnimation(motionType,bDirLeft);
+			srcRect=new Rectangle(frameNumber*animConfig.Width,animConfig.getMotion(lastMotion).rowNumber*animConfig.Height,animConfig.Width,animConfig.Height);
 		}
 
 		

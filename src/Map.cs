@@ -21,10 +21,9 @@ namespace PINK
 
 
 		/// <summary>
-		/// Width and height are passed swapped to the other constructor, then mapWidth and
-		/// mapHeight come from whatever that constructor assigns.
+		/// Sizes are passed on to the other constructor, which assigns mapWidth and mapHeight.
 		/// </summary>
-		public Map(int tWidth, int tHeight,int mWidth,int mHeight, sTileFile[] heather, sTile[,] data):this(tWidth,tHeight,mHeight,mWidth)
+		public Map(int tWidth, int tHeight,int mWidth,int mHeight, sTileFile[] heather, sTile[,] data):this(tWidth,tHeight,mWidth,mHeight)
 		{
 			mapHeather=heather;
 			mapData=data;

@@ -1,0 +1,70 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using PINK;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PINK.Tests
+{
+	/// <summary>Starts the game as Main does, on its own thread, and types keys into its window.</summary>
+	public sealed class Game : IDisposable
+	{
+		public readonly Form1 Form;
+		private readonly Thread main;
+
+		public Game()
+		{
+			Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+			// A fresh process: every static field of GameVars at its default.
+			foreach (FieldInfo field in typeof(GameVars).GetFields(BindingFlags.Public | BindingFlags.Static))
+				if (!field.IsLiteral)
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			MethodInfo entry = typeof(Form1).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+			main = new Thread(() => entry.Invoke(null, null));
+			main.SetApartmentState(ApartmentState.STA);
+			main.Start();
+			WaitFor(() => Application.OpenForms.Count > 0 && GameVars.story != null);
+			Form = (Form1)Application.OpenForms[0];
+		}
+
+		public static void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!condition())
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				Thread.Sleep(10);
+			}
+		}
+
+		public void Key(Keys key, bool down)
+		{
+			string name = down ? "OnKeyDown" : "OnKeyUp";
+			MethodInfo raise = typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance);
+			Form.Invoke((MethodInvoker)(() => raise.Invoke(Form, new object[] { new KeyEventArgs(key) })));
+			Thread.Sleep(100);
+		}
+
+		/// <summary>Presses and releases a key, as a player taps it.</summary>
+		public void Tap(Keys key)
+		{
+			Key(key, true);
+			Key(key, false);
+		}
+
+		public bool Ended(int milliseconds)
+		{
+			return main.Join(milliseconds);
+		}
+
+		public void Dispose()
+		{
+			if (!Ended(0))
+				Form.Invoke((MethodInvoker)Form.Close);
+			Assert.True(Ended(10000));
+		}
+	}
+}
