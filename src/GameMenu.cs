@@ -17,6 +17,26 @@ namespace PINK
 		private int selected;
 
 		/// <summary>
+		/// Menu items: Play, Story, Controls, Exit. First one selected
+		/// </summary>
+		public GameMenu()
+		{
+			localFont=new System.Drawing.Font( "Book Antiqua", 28, FontStyle.Bold);
+			font=new Microsoft.DirectX.Direct3D.Font(GameVars.device,localFont);
+
+			string[] titles={"Play","Story","Controls","Exit"};
+			int[] states={GameState.Play,GameState.Story,GameState.Controls,GameState.Exit};
+			menu=new sMenuItem[titles.Length];
+			for(int i=0;i< menu.Length;i++)
+			{
+				menu[i].title=titles[i];
+				menu[i].position=new Point(430,260+60*i);
+				menu[i].nextState=states[i];
+			}
+			selected=0;
+		}
+
+		/// <summary>
 		/// Go to next item
 		/// </summary>
 		public void Next()
