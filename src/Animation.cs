@@ -79,7 +79,7 @@ namespace PINK
 			// speed, so speed 4 shows each frame for 4 iterations.
 			timeDisplayed++;//Time swithcer
 
-			sMotion motion=animConfig.getMotion(motionType);//current motion
+			sMotion motion=animConfig.getMotion(lastMotion);//running motion
 			// Keep playing when the same motion and direction are requested, or when the running
 			// motion has playAll set and has not finished its cycle yet; a new request is ignored
 			// until then.
@@ -103,6 +103,7 @@ namespace PINK
 			}
 			else//reset during change!!!!!
 			{
+				motion=animConfig.getMotion(motionType);//requested motion
 				// Takes the type from the found motion, not the requested number, so an unknown
 				// type is stored as the first configured motion's type.
 				lastMotion=motion.type;

@@ -31,6 +31,23 @@ namespace PINK.Tests
 		}
 
 		[Fact]
+		public void ARunningPlayAllMotionFinishesItsCycleFirst()
+		{
+			// Die (type 3): row 6, three frames, speed 4, playAll; asked for while running on frame 4.
+			Animation animation = Play(1, 12);
+			animation.Animate(3, false);
+			Assert.Equal(new System.Drawing.Rectangle(0, 240, 32, 40), animation.srcRectangle);
+			for (int i = 0; i < 11; i++)
+				animation.Animate(1, false);
+			Assert.Equal(3, animation.LastMotionPlayed);
+			Assert.False(animation.readyForNext());
+			animation.Animate(1, false);
+			Assert.True(animation.readyForNext());
+			animation.Animate(1, false);
+			Assert.Equal(1, animation.LastMotionPlayed);
+		}
+
+		[Fact]
 		public void StandingKeepsTheFacing()
 		{
 			Animation animation = Play(1, 0);
