@@ -489,6 +489,12 @@ namespace PINK
         {
             GameVars.gameMenu = new GameMenu();
             GameVars.enemyPatterns = new EnemyPatterns();
+            GameVars.levels = new Levels();
+            GameVars.animCfgChar = new AnimConfigCharacter();
+            GameVars.animCfgEnemy = new AnimConfigEnemies();
+            GameVars.animCfgJewel = new AnimConfigJewels();
+            // Run speed in X, jump and climb speed in Y: with gravity 0.2 a jump rises about two tiles
+            GameVars.mainCharSpeed = new Vector2(3, 5);
             GameVars.graphics = CreateGraphics();
             // The game starts at level 2, the same level LoadLevel uses as its fallback.
             GameVars.levelNumber = 2;

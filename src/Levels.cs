@@ -12,6 +12,54 @@ namespace PINK
 		protected Level[] levels;
 		protected int maxLevels;
 
+		/// <summary>
+		/// Levels 2, 3 and 4. Maps are 32x24 tiles of 32x32 pixels; positions are tile centres
+		/// </summary>
+		public Levels()
+		{
+			maxLevels=3;
+			levels=new Level[maxLevels];
+
+			levels[0].number=2;
+			levels[0].map="level2.map";
+			levels[0].charPosition=Centre(2,22);
+			levels[0].enemies=new Opponent[]{NewOpponent(OpponentCodes.Red,11,15,3),NewOpponent(OpponentCodes.Green,24,19,-3)};
+			levels[0].jewels=new Opponent[]{NewOpponent(OpponentCodes.Jewel,3,15,0),NewOpponent(OpponentCodes.Jewel,22,22,0)};
+
+			levels[1].number=3;
+			levels[1].map="level3.map";
+			levels[1].charPosition=Centre(2,22);
+			levels[1].enemies=new Opponent[]{NewOpponent(OpponentCodes.Green,24,22,-3),NewOpponent(OpponentCodes.Red,22,13,3)};
+			levels[1].jewels=new Opponent[]{NewOpponent(OpponentCodes.Jewel,12,22,0),NewOpponent(OpponentCodes.Jewel,28,13,0)};
+
+			levels[2].number=4;
+			levels[2].map="level4.map";
+			levels[2].charPosition=Centre(2,22);
+			levels[2].enemies=new Opponent[]{NewOpponent(OpponentCodes.Red,24,11,3),NewOpponent(OpponentCodes.Green,6,16,-3)};
+			levels[2].jewels=new Opponent[]{NewOpponent(OpponentCodes.Jewel,15,22,0),NewOpponent(OpponentCodes.Jewel,29,11,0),NewOpponent(OpponentCodes.Jewel,22,5,0)};
+
+			for(int i=0;i< maxLevels;i++)
+			{
+				levels[i].enemiesNumber=levels[i].enemies.Length;
+				levels[i].jewelNumber=levels[i].jewels.Length;
+			}
+		}
+
+		/// <returns>Centre of tile at given column and row</returns>
+		private static Vector2 Centre(int column, int row)
+		{
+			return new Vector2(column*32+16,row*32+16);
+		}
+
+		private static Opponent NewOpponent(int type, int column, int row, float velocityX)
+		{
+			Opponent o=new Opponent();
+			o.Type=type;
+			o.Position=Centre(column,row);
+			o.Velocity=new Vector2(velocityX,0);
+			return o;
+		}
+
 
 		/// <param name="number">Level number</param>
 		/// <returns>Level with specified number</returns>

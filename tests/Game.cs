@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.DirectX;
 using PINK;
 using Xunit;
 
@@ -53,6 +54,36 @@ namespace PINK.Tests
 		{
 			Key(key, true);
 			Key(key, false);
+		}
+
+		/// <summary>Runs an action on the window's thread, between two frames.</summary>
+		public void Do(Action action)
+		{
+			Form.Invoke((MethodInvoker)(() => action()));
+		}
+
+		/// <summary>Puts the player at the centre of a tile, at rest.</summary>
+		public void Place(int column, int row)
+		{
+			Do(() =>
+			{
+				GameVars.mainChar.Position = new Vector2(column * 32 + 16, row * 32 + 16);
+				GameVars.mainChar.Velocity = new Vector2(0, 0);
+			});
+			Thread.Sleep(200);
+		}
+
+		/// <summary>Menu, then Play; the level's greeting, if any, is left open.</summary>
+		public void Play()
+		{
+			Tap(Keys.Space);
+			Tap(Keys.Enter);
+			WaitFor(() => GameVars.levelLoaded);
+		}
+
+		public static string Message(Dialog dialog)
+		{
+			return (string)typeof(Dialog).GetField("message", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
 		}
 
 		public bool Ended(int milliseconds)
