@@ -13,11 +13,11 @@ namespace PINK
 		protected int maxLevels;
 
 		/// <summary>
-		/// Levels 2, 3 and 4. Maps are 32x24 tiles of 32x32 pixels; positions are tile centres
+		/// Levels 2 to 6. Maps are 32x24 tiles of 32x32 pixels; positions are tile centres
 		/// </summary>
 		public Levels()
 		{
-			maxLevels=3;
+			maxLevels=5;
 			levels=new Level[maxLevels];
 
 			levels[0].number=2;
@@ -37,6 +37,20 @@ namespace PINK
 			levels[2].charPosition=Centre(2,22);
 			levels[2].enemies=new Opponent[]{NewOpponent(OpponentCodes.Red,24,11,3),NewOpponent(OpponentCodes.Green,6,16,-3)};
 			levels[2].jewels=new Opponent[]{NewOpponent(OpponentCodes.Jewel,15,22,0),NewOpponent(OpponentCodes.Jewel,29,11,0),NewOpponent(OpponentCodes.Jewel,22,5,0)};
+
+			// After the intermission: no jump until the power-up
+			levels[3].number=5;
+			levels[3].map="level5.map";
+			levels[3].charPosition=Centre(2,22);
+			levels[3].enemies=new Opponent[]{NewOpponent(OpponentCodes.Green,24,15,-3)};
+			levels[3].jewels=new Opponent[]{NewOpponent(OpponentCodes.Jewel,12,22,0),NewOpponent(OpponentCodes.Jewel,22,15,0)};
+
+			// No double jump until the power-up
+			levels[4].number=6;
+			levels[4].map="level6.map";
+			levels[4].charPosition=Centre(2,22);
+			levels[4].enemies=new Opponent[]{NewOpponent(OpponentCodes.Red,25,22,-3)};
+			levels[4].jewels=new Opponent[]{NewOpponent(OpponentCodes.Jewel,4,22,0),NewOpponent(OpponentCodes.Jewel,23,12,0)};
 
 			for(int i=0;i< maxLevels;i++)
 			{
