@@ -56,6 +56,14 @@ namespace PINK.Tests
 			Key(key, false);
 		}
 
+		/// <summary>Holds a key down until the game has answered it.</summary>
+		public void Hold(Keys key, Func<bool> until)
+		{
+			Key(key, true);
+			WaitFor(until);
+			Key(key, false);
+		}
+
 		/// <summary>Runs an action on the window's thread, between two frames.</summary>
 		public void Do(Action action)
 		{
@@ -73,12 +81,25 @@ namespace PINK.Tests
 			Thread.Sleep(200);
 		}
 
+		/// <summary>Puts the player on a gem and waits until it is taken.</summary>
+		public void Take(int column, int row)
+		{
+			int score = GameVars.mainChar.Status.Score;
+			Place(column, row);
+			WaitFor(() => GameVars.mainChar.Status.Score == score + 1);
+		}
+
+		/// <summary>Takes the level's enemies away, so that none is in the way of the test.</summary>
+		public void WithoutEnemies()
+		{
+			Do(() => GameVars.enemy = new Character[0]);
+		}
+
 		/// <summary>Menu, then Play; the level's greeting, if any, is left open.</summary>
 		public void Play()
 		{
-			Tap(Keys.Space);
-			Tap(Keys.Enter);
-			WaitFor(() => GameVars.levelLoaded);
+			Hold(Keys.Space, () => GameVars.gameState == GameState.Menu);
+			Hold(Keys.Enter, () => GameVars.levelLoaded);
 		}
 
 		public static string Message(Dialog dialog)

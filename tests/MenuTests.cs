@@ -12,8 +12,7 @@ namespace PINK.Tests
 		private static Game AtMenu()
 		{
 			Game game = new Game();
-			game.Tap(Keys.Space);
-			Game.WaitFor(() => GameVars.gameState == GameState.Menu);
+			game.Hold(Keys.Space, () => GameVars.gameState == GameState.Menu);
 			return game;
 		}
 
@@ -25,8 +24,7 @@ namespace PINK.Tests
 				game.Tap(Keys.Up);
 				game.Tap(Keys.Down);
 				game.Tap(Keys.Down);
-				game.Tap(Keys.Enter);
-				Game.WaitFor(() => GameVars.gameState == GameState.Story);
+				game.Hold(Keys.Enter, () => GameVars.gameState == GameState.Story);
 			}
 		}
 
@@ -36,11 +34,10 @@ namespace PINK.Tests
 			using (Game game = AtMenu())
 			{
 				game.Tap(Keys.Down);
-				game.Tap(Keys.Enter);
+				game.Hold(Keys.Enter, () => GameVars.gameState == GameState.Story);
 				FieldInfo open = typeof(Dialog).GetField("end", BindingFlags.NonPublic | BindingFlags.Instance);
 				Game.WaitFor(() => (bool)open.GetValue(GameVars.story));
-				game.Tap(Keys.Escape);
-				Game.WaitFor(() => GameVars.gameState == GameState.Menu);
+				game.Hold(Keys.Escape, () => GameVars.gameState == GameState.Menu);
 			}
 		}
 
@@ -51,26 +48,24 @@ namespace PINK.Tests
 			{
 				game.Tap(Keys.Down);
 				game.Tap(Keys.Down);
-				game.Tap(Keys.Enter);
-				Game.WaitFor(() => GameVars.gameState == GameState.Controls);
-				game.Tap(Keys.Space);
-				Game.WaitFor(() => GameVars.gameState == GameState.Menu);
+				game.Hold(Keys.Enter, () => GameVars.gameState == GameState.Controls);
+				game.Hold(Keys.Space, () => GameVars.gameState == GameState.Menu);
 			}
 		}
 
 		[Fact]
-		public void ExitStopsTheMusicAndEndsTheGame()
+		public void ExitDropsTheMusicAndEndsTheGame()
 		{
 			using (Game game = AtMenu())
 			{
-				Audio menu = GameVars.soundMenu;
 				ManualResetEvent shutdown = (ManualResetEvent)typeof(Form1).GetField("appShutdown",
 					BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Form);
 				game.Tap(Keys.Up);
 				// The window closes while Enter is down.
 				game.Key(Keys.Enter, true);
 				Assert.True(game.Ended(5000));
-				Assert.False(menu.Playing);
+				Assert.Null(GameVars.soundMenu);
+				Assert.Null(GameVars.soundPlay);
 				Assert.True(shutdown.WaitOne(0));
 			}
 		}

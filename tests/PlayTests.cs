@@ -23,8 +23,7 @@ namespace PINK.Tests
 				float enemyX = GameVars.enemy[0].Position.X;
 				Thread.Sleep(300);
 				Assert.Equal(enemyX, GameVars.enemy[0].Position.X);
-				game.Tap(Keys.Space);
-				Assert.Null(GameVars.currentDialog);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
 				Game.WaitFor(() => GameVars.enemy[0].Position.X != enemyX);
 				Assert.True(GameVars.soundPlay.Playing);
 				Assert.False(GameVars.soundMenu.Playing);
@@ -37,16 +36,14 @@ namespace PINK.Tests
 			using (Game game = new Game())
 			{
 				game.Play();
-				game.Tap(Keys.Space);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
 				game.Key(Keys.Right, true);
 				Game.WaitFor(() => GameVars.mainChar.Position.X > 120);
 				game.Key(Keys.Right, false);
 				Game.WaitFor(() => GameVars.mainChar.Velocity.X == 0);
-				game.Tap(Keys.Space);
-				Assert.True(GameVars.mainChar.Position.Y < 720);
+				game.Hold(Keys.Space, () => GameVars.mainChar.Position.Y < 720);
 				Assert.False(GameVars.mainChar.Status.PerformingDoubleJump);
-				game.Tap(Keys.Space);
-				Assert.True(GameVars.mainChar.Status.PerformingDoubleJump);
+				game.Hold(Keys.Space, () => GameVars.mainChar.Status.PerformingDoubleJump);
 				Game.WaitFor(() => GameVars.mainChar.Position.Y == 720 && !GameVars.mainChar.Status.PerformingDoubleJump);
 				game.Key(Keys.Left, true);
 				Game.WaitFor(() => GameVars.mainChar.Position.X == 48);
@@ -60,17 +57,13 @@ namespace PINK.Tests
 			using (Game game = new Game())
 			{
 				game.Play();
-				game.Tap(Keys.Space);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
 				game.Place(6, 22);
-				game.Key(Keys.Up, true);
-				Game.WaitFor(() => GameVars.mainChar.Position.Y < 600);
-				game.Key(Keys.Up, false);
+				game.Hold(Keys.Up, () => GameVars.mainChar.Position.Y < 600);
 				game.Place(6, 15);
 				Thread.Sleep(300);
 				Assert.Equal(496, GameVars.mainChar.Position.Y);
-				game.Key(Keys.Down, true);
-				Game.WaitFor(() => GameVars.mainChar.Position.Y > 600);
-				game.Key(Keys.Down, false);
+				game.Hold(Keys.Down, () => GameVars.mainChar.Position.Y > 600);
 				Assert.Equal(208, GameVars.mainChar.Position.X);
 			}
 		}
@@ -81,7 +74,7 @@ namespace PINK.Tests
 			using (Game game = new Game())
 			{
 				game.Play();
-				game.Tap(Keys.Space);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
 				Character enemy = GameVars.enemy[0];
 				float direction = Math.Sign(enemy.Velocity.X);
 				Game.WaitFor(() => Math.Sign(enemy.Velocity.X) == -direction);
@@ -89,9 +82,8 @@ namespace PINK.Tests
 				Game.WaitFor(() => !GameVars.mainChar.Status.Active);
 				Game.WaitFor(() => GameVars.mainChar.Animation.LastMotionPlayed == MotionCodes.Dead);
 				Game.WaitFor(() => GameVars.soundMenu.Playing && !GameVars.soundPlay.Playing);
-				game.Tap(Keys.R);
-				game.Tap(Keys.Space);
-				Assert.True(GameVars.mainChar.Status.Active);
+				game.Hold(Keys.R, () => GameVars.mainChar.Status.Active);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
 				Assert.Equal(80, GameVars.mainChar.Position.X);
 				game.Place(18, 21);
 				Game.WaitFor(() => !GameVars.mainChar.Status.Active);
@@ -104,24 +96,21 @@ namespace PINK.Tests
 			using (Game game = new Game())
 			{
 				game.Play();
-				game.Tap(Keys.Space);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
 				game.Place(29, 22);
-				game.Tap(Keys.Up);
+				game.Hold(Keys.Up, () => GameVars.currentDialog != null);
 				Assert.Equal("You cannot leave without all the pieces.", Game.Message(GameVars.currentDialog));
-				game.Tap(Keys.Enter);
-				Assert.Null(GameVars.currentDialog);
-				game.Place(3, 15);
-				game.Place(22, 22);
-				Assert.Equal(2, GameVars.mainChar.Status.Score);
+				game.Hold(Keys.Enter, () => GameVars.currentDialog == null);
+				game.Take(3, 15);
+				game.Take(22, 22);
 				game.Place(29, 22);
-				game.Tap(Keys.Up);
-				Assert.Equal(3, GameVars.levelNumber);
+				game.Hold(Keys.Up, () => GameVars.levelNumber == 3);
 				Assert.Null(GameVars.currentDialog);
-				game.Place(12, 22);
-				game.Place(28, 13);
+				game.WithoutEnemies();
+				game.Take(12, 22);
+				game.Take(28, 13);
 				game.Place(29, 22);
-				game.Tap(Keys.Up);
-				Assert.Equal(4, GameVars.levelNumber);
+				game.Hold(Keys.Up, () => GameVars.levelNumber == 4);
 				Assert.Equal(3, GameVars.jewels.Length);
 				Assert.Equal("Only three gems left!", Game.Message(GameVars.currentDialog));
 			}
@@ -134,16 +123,15 @@ namespace PINK.Tests
 			{
 				GameVars.levelNumber = 3;
 				game.Play();
-				game.Tap(Keys.K);
-				Assert.True(GameVars.disturbanceOn);
+				game.Hold(Keys.K, () => GameVars.disturbanceOn);
 				Game.WaitFor(() => GameVars.timeState == TimeState.Slow);
 				Game.WaitFor(() => GameVars.timeState == TimeState.Fast);
 				Game.WaitFor(() => !GameVars.disturbanceOn);
 				Assert.Equal(0f, GameVars.acceleration);
 				game.Place(8, 22);
-				Assert.Equal(1.5f, GameVars.disturbance);
+				Game.WaitFor(() => GameVars.disturbance == 1.5f);
 				game.Place(24, 13);
-				Assert.Equal(1f, GameVars.disturbance);
+				Game.WaitFor(() => GameVars.disturbance == 1f);
 			}
 		}
 
@@ -153,19 +141,16 @@ namespace PINK.Tests
 			using (Game game = new Game())
 			{
 				game.Play();
-				game.Tap(Keys.Space);
-				game.Tap(Keys.Escape);
+				game.Hold(Keys.Space, () => GameVars.currentDialog == null);
+				game.Hold(Keys.Escape, () => GameVars.currentDialog != null);
 				Assert.True(GameVars.currentDialog.IsQuestion);
-				game.Tap(Keys.N);
-				Assert.Null(GameVars.currentDialog);
-				game.Tap(Keys.Escape);
-				game.Tap(Keys.Y);
-				Assert.Equal(GameState.Menu, GameVars.gameState);
+				game.Hold(Keys.N, () => GameVars.currentDialog == null);
+				game.Hold(Keys.Escape, () => GameVars.currentDialog != null);
+				game.Hold(Keys.Y, () => GameVars.gameState == GameState.Menu);
 				Assert.False(GameVars.levelLoaded);
 				Game.WaitFor(() => GameVars.soundMenu.Playing && !GameVars.soundPlay.Playing);
 				game.Place(5, 5);
-				game.Tap(Keys.Enter);
-				Game.WaitFor(() => GameVars.levelLoaded);
+				game.Hold(Keys.Enter, () => GameVars.levelLoaded);
 				Assert.Equal(80, GameVars.mainChar.Position.X);
 			}
 		}
