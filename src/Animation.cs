@@ -65,7 +65,7 @@ namespace PINK
 			frameNumber=0;
 			timeDisplayed=0;
 			bAnimDone=false;
-			srcRect=new Rectangle(0,animConfig.getMotion(lastMotion).rowNumber*animConfig.Height,animConfig.Width,animConfig.Height);
+			SelectFrame();
 		}
 
 		/// <summary>
@@ -125,6 +125,14 @@ namespace PINK
 		public void Animate(int motionType,bool bDirLeft)
 		{
 			UpdateAnimation(motionType,bDirLeft);
+			SelectFrame();
+		}
+
+		/// <summary>
+		/// Sets srcRect to column frameNumber in the row of the motion now playing
+		/// </summary>
+		private void SelectFrame()
+		{
 			srcRect=new Rectangle(frameNumber*animConfig.Width,animConfig.getMotion(lastMotion).rowNumber*animConfig.Height,animConfig.Width,animConfig.Height);
 		}
 

@@ -107,6 +107,12 @@ namespace PINK.Tests
 			return (string)typeof(Dialog).GetField("message", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
 		}
 
+		/// <summary>The event OnClosed sets to end the input thread.</summary>
+		public ManualResetEvent Shutdown
+		{
+			get { return (ManualResetEvent)typeof(Form1).GetField("appShutdown", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form); }
+		}
+
 		public bool Ended(int milliseconds)
 		{
 			return main.Join(milliseconds);

@@ -58,8 +58,7 @@ namespace PINK.Tests
 		{
 			using (Game game = AtMenu())
 			{
-				ManualResetEvent shutdown = (ManualResetEvent)typeof(Form1).GetField("appShutdown",
-					BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Form);
+				ManualResetEvent shutdown = game.Shutdown;
 				game.Tap(Keys.Up);
 				// The window closes while Enter is down.
 				game.Key(Keys.Enter, true);

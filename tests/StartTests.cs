@@ -1,5 +1,4 @@
 using System.Threading;
-using System.Reflection;
 using PINK;
 using Xunit;
 
@@ -20,7 +19,7 @@ namespace PINK.Tests
 				Assert.Equal(2, GameVars.levelNumber);
 				Assert.Equal(1024, game.Form.ClientSize.Width);
 				Game.WaitFor(() => GameVars.soundMenu.Playing);
-				shutdown = (ManualResetEvent)typeof(Form1).GetField("appShutdown", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Form);
+				shutdown = game.Shutdown;
 				Assert.False(shutdown.WaitOne(0));
 			}
 			Assert.True(shutdown.WaitOne(0));
