@@ -763,8 +763,9 @@ namespace PINK
 
         private void PlayIntermission()
         {
-            if (GameVars.currentDialog != null)
-                GameVars.currentDialog.Draw();
+            Dialog dialog = GameVars.currentDialog;
+            if (dialog != null)
+                dialog.Draw();
             else
             {
                 GameVars.currentDialog = new Dialog("Congratulations\n\n" + 
@@ -782,8 +783,9 @@ namespace PINK
         }
         private void PlayDone()
         {
-            if (GameVars.currentDialog != null)
-                GameVars.currentDialog.Draw();
+            Dialog dialog = GameVars.currentDialog;
+            if (dialog != null)
+                dialog.Draw();
             else
             {
                 GameVars.currentDialog = new Dialog("Congratulations\n\n" +
@@ -809,9 +811,11 @@ namespace PINK
             DrawCharacters();
             GameVars.sprite.End();
 
-            // While a dialog is shown, physics is not applied, so the level is frozen.
-            if (GameVars.currentDialog != null)
-                GameVars.currentDialog.Draw();
+            // While a dialog is shown, physics is not applied, so the level is frozen. The dialog
+            // is read once, since the input thread may close it at any moment.
+            Dialog dialog = GameVars.currentDialog;
+            if (dialog != null)
+                dialog.Draw();
             else
                  Physics.ApplyPhysics();
         }
