@@ -276,7 +276,9 @@ namespace PINK
 						character.Animation.Animate(4, left);
 						return;
 					}
-				if(!character.Status.Active && character.Animation.LastMotionPlayed != 4)
+				// A dead character never takes the alive branch below. Motion 4 gets here only
+				// mid-cycle with playAll set, and then it keeps playing whatever is asked.
+				if(!character.Status.Active)
 					character.Animation.Animate(3, left);
 				else
 				{
