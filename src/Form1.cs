@@ -862,7 +862,11 @@ namespace PINK
                 sTileFile tFile = new sTileFile(name, tW, tH, t, m, o, tTexture);
                 tileFiles[j] = tFile;
             }
-            // Update file
+            // Update file, releasing the textures of the map this one replaces
+            if (GameVars.tileFiles != null)
+                foreach (sTileFile oldFile in GameVars.tileFiles)
+                    if (oldFile.tileTexture != null)
+                        oldFile.tileTexture.Dispose();
             GameVars.tileFiles = tileFiles;
             // Integer division drops partial tiles. Example: width 1000 with tileWidth 32 gives 31
             // columns.
@@ -956,6 +960,9 @@ namespace PINK
             Level l = GameVars.levels.getLevel(level);
             GameVars.enemy = new Character[l.enemiesNumber];
             GameVars.jewels = new CharacterPlus[l.jewelNumber];
+            // The texture of the main character this load replaces is released
+            if (GameVars.mainChar != null)
+                GameVars.mainChar.Animation.Texture.Dispose();
             // Let's try MAIN
             Texture mainTexture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");            
             //
@@ -964,6 +971,7 @@ namespace PINK
                 // Level 5 follows the intermission and removes both jump and double jump.
                 case 5:
                     // NO jump.
+                    mainTexture.Dispose();
                     mainTexture = TextureLoader.FromFile(GameVars.device, "mainCharN.tga");
                     GameVars.mainChar =
                         new CharacterPlus(
@@ -980,6 +988,7 @@ namespace PINK
                 // Level 6 keeps the single jump but not the double jump.
                 case 6:
                     // Same as normal, but no double jump
+                    mainTexture.Dispose();
                     mainTexture = TextureLoader.FromFile(GameVars.device, "mainCharJ.tga");
                     GameVars.mainChar =
                         new CharacterPlus(
@@ -993,6 +1002,7 @@ namespace PINK
                     GameVars.mainChar.Status.DoubleJump = false;
                     break;
                 default:
+                    mainTexture.Dispose();
                     mainTexture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");                    
                         GameVars.mainChar =
                         new CharacterPlus(

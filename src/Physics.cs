@@ -100,8 +100,8 @@ namespace PINK
 		}
 
 		/// <summary>
-		/// Triggers are checked at the character's centre every frame, so standing on a trigger
-		/// tile reloads the texture each frame.
+		/// Triggers are checked at the character's centre every frame; the texture is swapped only
+		/// on the frame the power-up is taken, and the one it replaces is released.
 		/// </summary>
 		private static void CheckTrigers(CharacterPlus character)
 		{
@@ -110,13 +110,21 @@ namespace PINK
 			{
 				if(GameVars.levelNumber == 5)
 				{
-					character.Animation.Texture = TextureLoader.FromFile(GameVars.device, "mainCharJ.tga");
+					if(!character.Status.Jump)
+					{
+						character.Animation.Texture.Dispose();
+						character.Animation.Texture = TextureLoader.FromFile(GameVars.device, "mainCharJ.tga");
+					}
 					character.Status.Jump = true;
 					character.Animation.Animate(6, character.Animation.DirectionLeft);
 				}
 				else if(GameVars.levelNumber == 6)
 				{
-					character.Animation.Texture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");
+					if(!character.Status.DoubleJump)
+					{
+						character.Animation.Texture.Dispose();
+						character.Animation.Texture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");
+					}
 					character.Status.Jump = true;
 					character.Status.DoubleJump = true;
 					character.Animation.Animate(6, character.Animation.DirectionLeft);

@@ -146,6 +146,12 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			Image = image;
 		}
+
+		/// <summary>Releases the picture; the texture can't be drawn afterwards.</summary>
+		public void Dispose()
+		{
+			Image.Dispose();
+		}
 	}
 
 	public sealed class TextureLoader
