@@ -965,13 +965,14 @@ namespace PINK
                 GameVars.mainChar.Animation.Texture.Dispose();
             // Let's try MAIN
             Texture mainTexture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");            
+            // Every case below loads its own sheet, so this one is released
+            mainTexture.Dispose();
             //
             switch (level)
             {                
                 // Level 5 follows the intermission and removes both jump and double jump.
                 case 5:
                     // NO jump.
-                    mainTexture.Dispose();
                     mainTexture = TextureLoader.FromFile(GameVars.device, "mainCharN.tga");
                     GameVars.mainChar =
                         new CharacterPlus(
@@ -988,7 +989,6 @@ namespace PINK
                 // Level 6 keeps the single jump but not the double jump.
                 case 6:
                     // Same as normal, but no double jump
-                    mainTexture.Dispose();
                     mainTexture = TextureLoader.FromFile(GameVars.device, "mainCharJ.tga");
                     GameVars.mainChar =
                         new CharacterPlus(
@@ -1002,7 +1002,6 @@ namespace PINK
                     GameVars.mainChar.Status.DoubleJump = false;
                     break;
                 default:
-                    mainTexture.Dispose();
                     mainTexture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");                    
                         GameVars.mainChar =
                         new CharacterPlus(
