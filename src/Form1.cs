@@ -218,48 +218,40 @@ namespace PINK
         /// </summary>
         private void UpdateInputState2()
         {
-            // Beyond the list below, 0 is the intro, 6 the intermission after level 4 and 7 the
-            // closing screen. The else-if chain handles exactly one state per notification, so the
-            // press that leaves a screen cannot also act on the screen it enters.
+            // The else-if chain handles exactly one state per notification, so the press that
+            // leaves a screen cannot also act on the screen it enters.
             KeyboardState state = inputDevice.GetCurrentKeyboardState();
-            //
-            //GameVars.gameState = 1 -> Menu;
-            //GameVars.gameState = 2 -> Story;
-            //GameVars.gameState = 3 -> Controls
-            //GameVars.gameState = 4 -> Play;
-            //GameVars.gameState = 5 -> Exit;           
-            //
-            if (GameVars.gameState == 0)
+            if (GameVars.gameState == GameState.Intro)
             {
                 InputIntro();
             }
             else
-                if (GameVars.gameState == 1)
+                if (GameVars.gameState == GameState.Menu)
                 {
                     InputMenu();
                 }
                 else
-                    if (GameVars.gameState == 2)
+                    if (GameVars.gameState == GameState.Story)
                     {
                         InputStory();
                     }
                     else
-                        if (GameVars.gameState == 3)
+                        if (GameVars.gameState == GameState.Controls)
                         {
                             InputControls();
                         }
                         else
-                            if (GameVars.gameState == 6)
+                            if (GameVars.gameState == GameState.Intermission)
                             {
                                 InputIntermission();
                             }
                             else
-                                if (GameVars.gameState == 7)
+                                if (GameVars.gameState == GameState.Done)
                                 {
                                     InputDone();
                                 }
                                 else
-                                    if (GameVars.gameState == 4)
+                                    if (GameVars.gameState == GameState.Play)
                                     {                                                                            
                                         // Game Play                                        
                                         if (GameVars.currentDialog != null)
@@ -270,7 +262,7 @@ namespace PINK
                                                 if (state[Key.Y] || state[Key.Enter])
                                                 {
                                                     GameVars.currentDialog = null;
-                                                    GameVars.gameState = 1;
+                                                    GameVars.gameState = GameState.Menu;
                                                     // With levelLoaded false, OnPaint skips PlayPlay,
                                                     // DoSound stops the music and InputPlay ignores keys
                                                     // until a level loads again.
@@ -308,7 +300,7 @@ namespace PINK
         // Input
         private void UpdateInputState()
         {
-            if ((GameVars.gameState == 4) && (GameVars.currentDialog==null))
+            if ((GameVars.gameState == GameState.Play) && (GameVars.currentDialog==null))
                 InputPlay();
         } // UpdateInputState
 
@@ -316,7 +308,7 @@ namespace PINK
         {
             KeyboardState state = inputDevice.GetCurrentKeyboardState();
             if (state[Key.Space] || state[Key.Escape] || state[Key.Enter])
-                GameVars.gameState = 1;
+                GameVars.gameState = GameState.Menu;
             // Menu
         }
 
@@ -342,7 +334,7 @@ namespace PINK
                         // returning to the menu, so Play resumes the last loaded level rather than
                         // the first.
                         GameVars.gameState = GameVars.gameMenu.Enter();
-                        if (GameVars.gameState == 4)
+                        if (GameVars.gameState == GameState.Play)
                             LoadLevel(GameVars.levelNumber);
                         this.Invalidate();
                     }
@@ -353,7 +345,7 @@ namespace PINK
             KeyboardState state = inputDevice.GetCurrentKeyboardState();
             //
             if (state[Key.Space] || state[Key.Escape] || state[Key.Enter])
-                GameVars.gameState = 1;
+                GameVars.gameState = GameState.Menu;
         }
 
         private void InputControls()
@@ -361,7 +353,7 @@ namespace PINK
             KeyboardState state = inputDevice.GetCurrentKeyboardState();
             //
             if(  state[Key.Space] ||  state[Key.Escape] ||  state[Key.Enter])
-                GameVars.gameState = 1;
+                GameVars.gameState = GameState.Menu;
         }
 
         private void InputPlay()
@@ -420,13 +412,13 @@ namespace PINK
                                 {
                                     // Loop the character
                                     GameVars.levelLoaded = false;
-                                    GameVars.gameState = 6;
+                                    GameVars.gameState = GameState.Intermission;
                                 }
                                 else
                                     if (level == 7)
                                     {
                                         GameVars.levelLoaded = false;
-                                        GameVars.gameState = 7;
+                                        GameVars.gameState = GameState.Done;
                                     }
                                     else
                                         // load the new level             
@@ -457,7 +449,7 @@ namespace PINK
             KeyboardState state = inputDevice.GetCurrentKeyboardState();
             if(  state[Key.Space] ||  state[Key.Escape] ||  state[Key.Enter])
             {
-                GameVars.gameState = 4;
+                GameVars.gameState = GameState.Play;
                 GameVars.currentDialog = null;
                 // The intermission text is created lazily by PlayIntermission and left in
                 // currentDialog. It must be cleared here, or it would cover level 5 and hold
@@ -470,7 +462,7 @@ namespace PINK
             KeyboardState state = inputDevice.GetCurrentKeyboardState();
             if(  state[Key.Space] ||  state[Key.Escape] ||  state[Key.Enter])
             {
-                GameVars.gameState = 1;
+                GameVars.gameState = GameState.Menu;
                 // Clears the closing text that PlayDone keeps in currentDialog, so it does not
                 // reappear over a later game.
                 GameVars.currentDialog = null;
@@ -564,7 +556,7 @@ namespace PINK
 
             // Play main sound on EVERY OTHER CASE
             // Check the current gameState
-            if (GameVars.gameState == 4)
+            if (GameVars.gameState == GameState.Play)
             {
                 // Game Related
                 // If level loaded Otherwise nothing happens
@@ -621,7 +613,7 @@ namespace PINK
 
             }
             else
-                if (GameVars.gameState == 5)
+                if (GameVars.gameState == GameState.Exit)
                 {
                     // Must not play any sound
                     if (GameVars.soundMenu.Playing)
@@ -670,7 +662,7 @@ namespace PINK
             // Add code to this method to draw your scene.
             GameVars.device.BeginScene();                        
             //
-            if (GameVars.gameState==0)
+            if (GameVars.gameState==GameState.Intro)
             {
                 // Intro
                 if (GameVars.background != null)
@@ -678,41 +670,41 @@ namespace PINK
             }
             else
             //
-            if (GameVars.gameState==1)
+            if (GameVars.gameState==GameState.Menu)
             {
                     // Menu
                 PlayMenu();
             }
             else
-            if (GameVars.gameState==2)
+            if (GameVars.gameState==GameState.Story)
             {                
                 PlayStory();
             }
             else
-                if (GameVars.gameState == 3)
+                if (GameVars.gameState == GameState.Controls)
                 {
                     PlayControls();
                 }
                 else
-                    if (GameVars.gameState == 4)
+                    if (GameVars.gameState == GameState.Play)
                     {
                         // Game Play
                         if (GameVars.levelLoaded)
                             PlayPlay();
                     }
                     else
-                        if (GameVars.gameState == 5)
+                        if (GameVars.gameState == GameState.Exit)
                         {
                             // Exit Game
                             PlayExit();
                         }
                         else
-                            if (GameVars.gameState == 6)
+                            if (GameVars.gameState == GameState.Intermission)
                             {
                                 PlayIntermission();
                             }
                             else
-                                if (GameVars.gameState == 7)
+                                if (GameVars.gameState == GameState.Done)
                                 {
                                     PlayDone();
                                 }
