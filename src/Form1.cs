@@ -398,7 +398,7 @@ namespace PINK
                         // Check for posible exit
                         int type = Physics.GetTileType(GameVars.mainChar.Position);
                         // if exit get the jewels
-                        if (type == 2)
+                        if (type == TileCodes.Exit)
                         {
                             // have the required jewels??
                             if (GameVars.mainChar.Status.Score == GameVars.levels.getLevel(GameVars.levelNumber).jewelNumber)

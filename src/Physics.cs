@@ -106,7 +106,7 @@ namespace PINK
 		private static void CheckTrigers(CharacterPlus character)
 		{
 			int type = GetTileType(character.Position);
-			if(type == 8)
+			if(type == TileCodes.PowerUp)
 			{
 				if(GameVars.levelNumber == 5)
 				{
@@ -132,9 +132,9 @@ namespace PINK
 			}
 			// Tiles 6 and 7 set the multiplier that enemy speed is reset to in
 			// CollisionDetectionEnemies, for example 1.5 times Speed.X.
-			if(type == 6)
+			if(type == TileCodes.Trap)
 				GameVars.disturbance = 1.5f;
-			if(type == 7)
+			if(type == TileCodes.Fix)
 				GameVars.disturbance = 1f;
 		}
 
@@ -142,7 +142,7 @@ namespace PINK
 		{
 			int type = GetTileType(character.Position);
 			// This always kills the main character, whichever character is passed in.
-			if(type == 4)
+			if(type == TileCodes.Pins)
 				GameVars.mainChar.Status.Active = false;
 		}
 
@@ -277,7 +277,7 @@ namespace PINK
 				character.Animation.Animate(4, left);
 			else
 			{
-				if(!character.Status.Active && (bottomtype == 3 || bottomtype == 0))
+				if(!character.Status.Active && (bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid))
 					if(character.Animation.LastMotionPlayed == 3 &&
 						character.Animation.readyForNext())
 					{
@@ -290,23 +290,23 @@ namespace PINK
 					character.Animation.Animate(3, left);
 				else
 				{
-					if(type == 3 && character.Velocity.Y != 0f)
+					if(type == TileCodes.Stairs && character.Velocity.Y != 0f)
 						character.Animation.Animate(7, left);
-					else if(type == 3)
+					else if(type == TileCodes.Stairs)
 						character.Animation.Animate(8, left);
 					else
 					{
-						if((bottomtype == 3 || bottomtype == 0) && character.Velocity.X != 0f)
+						if((bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid) && character.Velocity.X != 0f)
 						{
 							character.Animation.Animate(1, left);
 							return;
 						}
-						if((bottomtype == 3 || bottomtype == 0) && character.Velocity.X == 0f)
+						if((bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid) && character.Velocity.X == 0f)
 						{
 							character.Animation.Animate(0, left);
 							return;
 						}
-						if((bottomtype == 3 || bottomtype == 0) && character.Velocity.X != 0f)
+						if((bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid) && character.Velocity.X != 0f)
 						{
 							character.Animation.Animate(1, left);
 							return;
@@ -363,17 +363,17 @@ namespace PINK
 			// Falls only when the centre is not on a ladder and all three foot probes (centre and
 			// 2px inside each edge) find neither solid nor ladder. Probing inset corners lets the
 			// character stand on a ledge edge.
-			if(tiletype != 3 && bottomtype != 0 && bottomtype != 3 && leftbottomtype != 0 && leftbottomtype != 3 && rightbottomtype != 0 && rightbottomtype != 3)
+			if(tiletype != TileCodes.Stairs && bottomtype != TileCodes.Solid && bottomtype != TileCodes.Stairs && leftbottomtype != TileCodes.Solid && leftbottomtype != TileCodes.Stairs && rightbottomtype != TileCodes.Solid && rightbottomtype != TileCodes.Stairs)
 			{
 				character.Velocity.Y += gravity;
 			}
-			else if(tiletype == 3 && character.Velocity.Y < 0)
+			else if(tiletype == TileCodes.Stairs && character.Velocity.Y < 0)
 			{
 				character.Velocity.Y += gravity;
 				if(character.Velocity.Y > 0)
 					character.Velocity.Y = 0;
 			}
-			else if(tiletype == 3 && character.Velocity.Y > 0)
+			else if(tiletype == TileCodes.Stairs && character.Velocity.Y > 0)
 			{
 				character.Velocity.Y -= gravity;
 				if(character.Velocity.Y < 0)
@@ -395,7 +395,7 @@ namespace PINK
 			// Friction applies only with footing or on a ladder, so airborne horizontal speed is
 			// kept. A speed under 0.2 may overshoot zero; CapVelocity and collision detection zero
 			// such small values.
-			if(bottomtype == 0 || bottomtype == 3 || tiletype == 3)
+			if(bottomtype == TileCodes.Solid || bottomtype == TileCodes.Stairs || tiletype == TileCodes.Stairs)
 			{
 				if(character.Velocity.X != 0)
 					if(character.Velocity.X > 0)
@@ -414,7 +414,7 @@ namespace PINK
 			int type = GetTileType(character.Position);
 			int bottomtype = GetTileType(new Vector2(character.Position.X, character.MarginDown + 1));
 			// A ground jump needs footing or a ladder, plus the Jump unlock.
-			if((type == 3 || bottomtype == 0 || bottomtype == 3) && character.Status.Jump)
+			if((type == TileCodes.Stairs || bottomtype == TileCodes.Solid || bottomtype == TileCodes.Stairs) && character.Status.Jump)
 			{
 				character.Velocity.Y -= character.Speed.Y;
 				return;
@@ -432,14 +432,14 @@ namespace PINK
 		{
 			int bottomtype = GetTileType(new Vector2(character.Position.X, character.MarginDown + 1));
 			if(character.Status.DoubleJump && character.Status.PerformingDoubleJump)
-				if(bottomtype == 0 || bottomtype == 3)
+				if(bottomtype == TileCodes.Solid || bottomtype == TileCodes.Stairs)
 					character.Status.PerformingDoubleJump = false;
 		}
 
 		public static void ClimbUp(Character character)
 		{
 			int type = GetTileType(character.Position);
-			if(type == 3)
+			if(type == TileCodes.Stairs)
 			{
 				// If the head would hit solid ground, the character is centred on its column
 				// instead of moving up.
@@ -458,7 +458,7 @@ namespace PINK
 			Vector2 footing = new Vector2(character.Position.X, character.MarginDown + 1);
 			int type = GetTileType(character.Position);
 			int ftype = GetTileType(footing);
-			if(type == 3)
+			if(type == TileCodes.Stairs)
 			{
 				if(IsColliding(new Vector2(character.MarginLeft, character.MarginDown + character.Speed.Y)) ||
 					IsColliding(new Vector2(character.MarginRight, character.MarginDown + character.Speed.Y)))
@@ -468,7 +468,7 @@ namespace PINK
 				else
 					character.Velocity.Y = character.Speed.Y;
 			}
-			else if(ftype == 3)
+			else if(ftype == TileCodes.Stairs)
 			{
 				SnapToGrid(character, character.Position, true);
 				character.Velocity.X = 0;
@@ -645,7 +645,7 @@ namespace PINK
 		/// </summary>
 		private static bool IsColliding(Vector2 pos)
 		{
-			if(GetTileType(pos) == 0)
+			if(GetTileType(pos) == TileCodes.Solid)
 				return true;
 			else
 				return false;
