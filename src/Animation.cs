@@ -253,7 +253,7 @@ namespace PINK
 			// by type through getMotion.
 			motion=new sMotion[9];
 			//stand
-			motion[0].type=0;
+			motion[0].type=MotionCodes.Stand;
 			motion[0].speed=4;
 			motion[0].maxFrames=1;
 			motion[0].rowNumber=0;
@@ -261,28 +261,28 @@ namespace PINK
 			motion[0].playAll=false;
 
 			//run right and left
-			motion[1].type=1;
+			motion[1].type=MotionCodes.Run;
 			motion[1].speed=3;
 			motion[1].maxFrames=6;
 			motion[1].rowNumber=1;
 			motion[1].repeat=true;
 			motion[1].playAll=false;
 
-			motion[2].type=5;
+			motion[2].type=MotionCodes.Fall;
 			motion[2].speed=4;
 			motion[2].maxFrames=3;
 			motion[2].rowNumber=2;
 			motion[2].repeat=false;
 			motion[2].playAll=false;
 
-			motion[3].type=6;
+			motion[3].type=MotionCodes.Special;
 			motion[3].speed=4;
 			motion[3].maxFrames=3;
 			motion[3].rowNumber=3;
 			motion[3].repeat=true;
 			motion[3].playAll=true;
 
-			motion[4].type=7;
+			motion[4].type=MotionCodes.Climb;
 			motion[4].speed=3;
 			motion[4].maxFrames=3;
 			motion[4].rowNumber=4;
@@ -290,7 +290,7 @@ namespace PINK
 			motion[4].playAll=false;
 
 			//small jump
-			motion[5].type=2;
+			motion[5].type=MotionCodes.Jump;
 			motion[5].speed=3;
 			motion[5].maxFrames=2;
 			motion[5].rowNumber=5;
@@ -298,7 +298,7 @@ namespace PINK
 			motion[5].playAll=false;
 
 			//medium jump
-			motion[6].type=3;
+			motion[6].type=MotionCodes.Die;
 			motion[6].speed=4;
 			motion[6].maxFrames=3;
 			motion[6].rowNumber=6;
@@ -306,14 +306,14 @@ namespace PINK
 			motion[6].playAll=true;
 
 			//long jump
-			motion[7].type=4;
+			motion[7].type=MotionCodes.Dead;
 			motion[7].speed=4;
 			motion[7].maxFrames=1;
 			motion[7].rowNumber=7;
 			motion[7].repeat=false;
 			motion[7].playAll=false;
 
-			motion[8].type=8;
+			motion[8].type=MotionCodes.Hang;
 			motion[8].speed=4;
 			motion[8].maxFrames=1;
 			// Reuses row 4 with a single frame, sharing the sheet row of type 7.

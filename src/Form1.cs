@@ -972,7 +972,7 @@ namespace PINK
                         new Vector2(0, 0),
                        new Vector2(32, 32),
                         GameVars.mainCharSpeed,
-                        mainTexture,0,
+                        mainTexture,MotionCodes.Stand,
                        GameVars.animCfgChar);
 
                     GameVars.mainChar.Status.Jump = false;
@@ -988,7 +988,7 @@ namespace PINK
                         new Vector2(0, 0),
                        new Vector2(32, 32),
                         GameVars.mainCharSpeed,
-                        mainTexture, 0,
+                        mainTexture, MotionCodes.Stand,
                        GameVars.animCfgChar);
 
                     GameVars.mainChar.Status.DoubleJump = false;
@@ -1001,7 +1001,7 @@ namespace PINK
                         new Vector2(0, 0),
                        new Vector2(32, 32),                       
                         GameVars.mainCharSpeed,
-                        mainTexture,0,
+                        mainTexture,MotionCodes.Stand,
                        GameVars.animCfgChar);
                     break;
             }

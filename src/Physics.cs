@@ -116,7 +116,7 @@ namespace PINK
 						character.Animation.Texture = TextureLoader.FromFile(GameVars.device, "mainCharJ.tga");
 					}
 					character.Status.Jump = true;
-					character.Animation.Animate(6, character.Animation.DirectionLeft);
+					character.Animation.Animate(MotionCodes.Special, character.Animation.DirectionLeft);
 				}
 				else if(GameVars.levelNumber == 6)
 				{
@@ -127,7 +127,7 @@ namespace PINK
 					}
 					character.Status.Jump = true;
 					character.Status.DoubleJump = true;
-					character.Animation.Animate(6, character.Animation.DirectionLeft);
+					character.Animation.Animate(MotionCodes.Special, character.Animation.DirectionLeft);
 				}
 			}
 			// Tiles 6 and 7 set the multiplier that enemy speed is reset to in
@@ -272,49 +272,49 @@ namespace PINK
 			else if(character.Velocity.X == 0f)
 				left = character.Animation.DirectionLeft;
 			if(!character.Status.Active &&
-				character.Animation.LastMotionPlayed == 4 &&
+				character.Animation.LastMotionPlayed == MotionCodes.Dead &&
 				character.Animation.readyForNext())
-				character.Animation.Animate(4, left);
+				character.Animation.Animate(MotionCodes.Dead, left);
 			else
 			{
 				if(!character.Status.Active && (bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid))
-					if(character.Animation.LastMotionPlayed == 3 &&
+					if(character.Animation.LastMotionPlayed == MotionCodes.Die &&
 						character.Animation.readyForNext())
 					{
-						character.Animation.Animate(4, left);
+						character.Animation.Animate(MotionCodes.Dead, left);
 						return;
 					}
 				// A dead character never takes the alive branch below. Motion 4 gets here only
 				// mid-cycle with playAll set, and then it keeps playing whatever is asked.
 				if(!character.Status.Active)
-					character.Animation.Animate(3, left);
+					character.Animation.Animate(MotionCodes.Die, left);
 				else
 				{
 					if(type == TileCodes.Stairs && character.Velocity.Y != 0f)
-						character.Animation.Animate(7, left);
+						character.Animation.Animate(MotionCodes.Climb, left);
 					else if(type == TileCodes.Stairs)
-						character.Animation.Animate(8, left);
+						character.Animation.Animate(MotionCodes.Hang, left);
 					else
 					{
 						if((bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid) && character.Velocity.X != 0f)
 						{
-							character.Animation.Animate(1, left);
+							character.Animation.Animate(MotionCodes.Run, left);
 							return;
 						}
 						if((bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid) && character.Velocity.X == 0f)
 						{
-							character.Animation.Animate(0, left);
+							character.Animation.Animate(MotionCodes.Stand, left);
 							return;
 						}
 						if((bottomtype == TileCodes.Stairs || bottomtype == TileCodes.Solid) && character.Velocity.X != 0f)
 						{
-							character.Animation.Animate(1, left);
+							character.Animation.Animate(MotionCodes.Run, left);
 							return;
 						}
 						if(character.Velocity.Y <= 0f)
-							character.Animation.Animate(2, left);
+							character.Animation.Animate(MotionCodes.Jump, left);
 						else if(character.Velocity.Y > 0f)
-							character.Animation.Animate(5, left);
+							character.Animation.Animate(MotionCodes.Fall, left);
 					}
 				}
 			}
@@ -473,7 +473,7 @@ namespace PINK
 				SnapToGrid(character, character.Position, true);
 				character.Velocity.X = 0;
 				character.Velocity.Y = character.Speed.Y;
-				character.Animation.Animate(7, character.Animation.DirectionLeft);
+				character.Animation.Animate(MotionCodes.Climb, character.Animation.DirectionLeft);
 			}
 		}
 
