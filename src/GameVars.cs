@@ -23,14 +23,13 @@ namespace PINK {
 		public const int Normal = 0, Fast = 1, Slow = 2;
 	}
 	/// <summary>
-	/// Slow evaluates to -2.0f, the negative of Fast, so Normal sits midway between the two at
-	/// 0.0f.
+	/// Slow is the negative of Fast, so Normal sits midway between the two at 0.0f.
 	/// </summary>
 	public struct TimeFreeze {
 		public const float
 			Normal = 0.0f,
 			Fast = 2.0f,
-			Slow = - 0.0f - 2.0f,
+			Slow = -2.0f,
 			Acceleration = 0.3f,
 			Deceleration = 0.1f;
 	}

@@ -67,30 +67,30 @@ namespace PINK
 		{
 			if( GameVars.disturbanceOn )
 			{
-				if(GameVars.timeState == 0)
+				if(GameVars.timeState == TimeState.Normal)
 				{
-					if(GameVars.acceleration > -2f)
-						GameVars.acceleration -= 0.1f;
+					if(GameVars.acceleration > TimeFreeze.Slow)
+						GameVars.acceleration -= TimeFreeze.Deceleration;
 					else
-						GameVars.timeState = 2;
+						GameVars.timeState = TimeState.Slow;
 				}
-				else if (GameVars.timeState == 2)
+				else if (GameVars.timeState == TimeState.Slow)
 				{
-					if(GameVars.acceleration < 2f)
-						GameVars.acceleration += 0.3f;
+					if(GameVars.acceleration < TimeFreeze.Fast)
+						GameVars.acceleration += TimeFreeze.Acceleration;
 					else
-						GameVars.timeState = 1;
+						GameVars.timeState = TimeState.Fast;
 				}
-				else if (GameVars.timeState == 1)
+				else if (GameVars.timeState == TimeState.Fast)
 				{
-					if(GameVars.acceleration > 0f)
-						GameVars.acceleration -= 0.3f;
+					if(GameVars.acceleration > TimeFreeze.Normal)
+						GameVars.acceleration -= TimeFreeze.Acceleration;
 					else
 					{
 						// Reset to exactly zero, since stepping down by 0.3 can leave a small
 						// negative value.
-						GameVars.acceleration = 0f;
-						GameVars.timeState = 0;
+						GameVars.acceleration = TimeFreeze.Normal;
+						GameVars.timeState = TimeState.Normal;
 						// One gust per activation; disturbanceOn has to be set again for the next
 						// cycle.
 						GameVars.disturbanceOn = false;
@@ -152,7 +152,7 @@ namespace PINK
 		/// </summary>
 		private static void ApplyDisturbanceMain(Character character)
 		{
-			if(GameVars.timeState == 0)
+			if(GameVars.timeState == TimeState.Normal)
 				return;
 			if(character.Velocity.X > 0f || !character.Animation.DirectionLeft)
 			{
@@ -164,7 +164,7 @@ namespace PINK
 			}
 			// Vertical wind is applied only while |Y velocity| is at most 0.5, so it does not
 			// amplify a full jump or fall.
-			if(GameVars.timeState == 0 && Math.Abs(character.Velocity.Y) < 0.2f ||
+			if(GameVars.timeState == TimeState.Normal && Math.Abs(character.Velocity.Y) < 0.2f ||
 				Math.Abs(character.Velocity.Y) > 0.5f)
 				return;
 			if(character.Velocity.Y > 0f)
@@ -186,7 +186,7 @@ namespace PINK
 		{
 			// Outside a gust, horizontal wind still applies to characters faster than 1.2 in X.
 			// Because it is added along the direction of motion, negative acceleration slows them.
-			if(GameVars.timeState == 0 && Math.Abs(character.Velocity.X) < 1.2f)
+			if(GameVars.timeState == TimeState.Normal && Math.Abs(character.Velocity.X) < 1.2f)
 				return;
 			if(character.Velocity.X > 0f)
 			{
@@ -197,7 +197,7 @@ namespace PINK
 				character.Velocity.X -= GameVars.acceleration;
 			}
 			// Vertical wind applies only during an active gust.
-			if(GameVars.timeState == 0)
+			if(GameVars.timeState == TimeState.Normal)
 				return;
 			if(character.Velocity.Y > 0f)
 			{
