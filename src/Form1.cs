@@ -110,8 +110,8 @@ namespace PINK
                 presentParams.BackBufferCount = 1;
                 // Fixed at 1024x768 because every draw call places sprites in a 1024x768 space. In
                 // windowed mode no size is set, and the back buffer follows the client area.
-                presentParams.BackBufferWidth = 1024;
-                presentParams.BackBufferHeight = 768;
+                presentParams.BackBufferWidth = GameVars.ScreenWidth;
+                presentParams.BackBufferHeight = GameVars.ScreenHeight;
             }
             else
             {
@@ -729,7 +729,7 @@ namespace PINK
         private void PlayIntro()
         {
             GameVars.sprite.Begin(SpriteFlags.AlphaBlend);            
-            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, 1024, 768),
+            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, GameVars.ScreenWidth, GameVars.ScreenHeight),
             new Vector3(0, 0, 0), new Vector3(0, 0, 1.0f), Color.White);
             GameVars.sprite.End();
         }
@@ -737,7 +737,7 @@ namespace PINK
         private void PlayMenu()
         {
             GameVars.sprite.Begin(SpriteFlags.AlphaBlend);
-            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, 1024, 768),
+            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, GameVars.ScreenWidth, GameVars.ScreenHeight),
             new Vector3(0, 0, 0), new Vector3(0, 0, 1.0f), Color.White);
             GameVars.sprite.End();
             GameVars.gameMenu.Draw();
@@ -746,7 +746,7 @@ namespace PINK
         private void PlayStory()
         {
             GameVars.sprite.Begin(SpriteFlags.AlphaBlend);
-            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, 1024, 768),
+            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, GameVars.ScreenWidth, GameVars.ScreenHeight),
             new Vector3(0, 0, 0), new Vector3(0, 0, 1.0f), Color.White);
             GameVars.sprite.End();
             GameVars.gameMenu.Draw();
@@ -789,7 +789,7 @@ namespace PINK
         private void PlayControls()
         {
             GameVars.sprite.Begin(SpriteFlags.AlphaBlend);
-            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, 1024, 768),
+            GameVars.sprite.Draw(GameVars.background, new Rectangle(0, 0, GameVars.ScreenWidth, GameVars.ScreenHeight),
             new Vector3(0, 0, 0), new Vector3(0, 0, 1.0f), Color.White);
             GameVars.sprite.End();
             GameVars.gameMenu.Draw();
@@ -900,8 +900,8 @@ namespace PINK
                         // Screen cell size comes from the map's grid, not its tile size. Example:
                         // 32 columns give 1024 / 32 = 32 px per cell, and 24 rows give 768 / 24 =
                         // 32 px.
-                        int spriteWidth = 1024 / GameVars.currentMap.getColumns();
-                        int spriteHeight = 768 / GameVars.currentMap.getRows();
+                        int spriteWidth = GameVars.ScreenWidth / GameVars.currentMap.getColumns();
+                        int spriteHeight = GameVars.ScreenHeight / GameVars.currentMap.getRows();
                         Rectangle destRect = new Rectangle(spriteWidth * i, spriteHeight * j, spriteWidth, spriteHeight);
                         Rectangle srcRect = new Rectangle(
                             tFile.tileWidth * tile.column, tFile.tileHeight * tile.row, tFile.tileWidth, tFile.tileHeight);

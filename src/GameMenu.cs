@@ -95,16 +95,16 @@ namespace PINK
 			Dialog.DrawRectangle(new Rectangle(0,(q+w)*2,s2,(q+w)*2));
 
 			//Again to the bottom
-			Dialog.DrawRectangle(new Rectangle(1024-q-1,768-q-1,q,q));
-			Dialog.DrawRectangle(new Rectangle(1024-q-w-1,768-w-1,w,w));
-			Dialog.DrawRectangle(new Rectangle(1024-w-1,768-q-w-1,w,w));
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-q-1,GameVars.ScreenHeight-q-1,q,q));
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-q-w-1,GameVars.ScreenHeight-w-1,w,w));
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-w-1,GameVars.ScreenHeight-q-w-1,w,w));
 
 			//Again left to riught!
-			Dialog.DrawRectangle(new Rectangle(1024-(q+w)*2-1,768-s1-1,q+w,s1));
-			Dialog.DrawRectangle(new Rectangle(1024-s1-1,768-(q+w)*2-1,s1,q+w));			
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-(q+w)*2-1,GameVars.ScreenHeight-s1-1,q+w,s1));
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-s1-1,GameVars.ScreenHeight-(q+w)*2-1,s1,q+w));			
 			
-			Dialog.DrawRectangle(new Rectangle(1024-(q+w)*4-1,768-s2-1,(q+w)*2,s2));
-			Dialog.DrawRectangle(new Rectangle(1024-s2-1,768-(q+w)*4-1,s2,(q+w)*2));			
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-(q+w)*4-1,GameVars.ScreenHeight-s2-1,(q+w)*2,s2));
+			Dialog.DrawRectangle(new Rectangle(GameVars.ScreenWidth-s2-1,GameVars.ScreenHeight-(q+w)*4-1,s2,(q+w)*2));			
 
 		}
 	}
