@@ -11,28 +11,24 @@ namespace PINK
 	public class EnemyPatterns
 	{
 		protected OpponentPatterns[] patterns;
-		protected int maxPatterns=3;
+		protected int maxPatterns=3;//max patterns contain in object. If you add pattern - increase this number
 
 		public EnemyPatterns()
 		{
-			// Local shadowing the field of the same name; getPattern bounds its search by the
-			// field, so both must stay equal to the array size.
-			int maxPatterns=3;//max patterns contain in object. If you add pattern - increase this number
-
 			patterns=new OpponentPatterns[maxPatterns];
 			//botta
-			patterns[0].type=0;
+			patterns[0].type=OpponentCodes.Red;
 			patterns[0].speed=3.0f;
 			// Textures load on construction, so GameVars.device must already exist.
 			patterns[0].texture=TextureLoader.FromFile(GameVars.device,"enemies2.tga");
 			
 			//kid
-			patterns[1].type=1;
+			patterns[1].type=OpponentCodes.Green;
 			patterns[1].speed=3.0f;
 			patterns[1].texture=TextureLoader.FromFile(GameVars.device,"enemies1.tga");
 
 			//Gem
-			patterns[2].type=2;
+			patterns[2].type=OpponentCodes.Jewel;
 			patterns[2].speed=0.0f;
 			patterns[2].texture=TextureLoader.FromFile(GameVars.device,"gemGood.tga");
 		}
