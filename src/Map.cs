@@ -39,11 +39,11 @@ namespace PINK
 		}
 		public int getTileHeight()
 		{
-			return (int)tileHeight;
+			return tileHeight;
 		}
 		public int getTileWidth()
 		{
-			return (int)tileWidth;
+			return tileWidth;
 		}
 		public void setTile(int row, int column, sTile tile)
 		{

@@ -690,8 +690,7 @@ namespace PINK
 			// instead of below it.
 			row = Math.DivRem((int)(pos.Y), GameVars.currentMap.getTileHeight(), out remainder);
 			column = Math.DivRem((int)(pos.X), GameVars.currentMap.getTileWidth(), out remainder);
-			int type = GameVars.currentMap.getTile(row, column).type;
-			return type;
+			return GameVars.currentMap.getTile(row, column).type;
 		}
 	}
 }
