@@ -828,31 +828,30 @@ namespace PINK
         private void LoadMap(String fileName)
         {
             // Open file
-            FileStream traceLog = new FileStream(fileName, FileMode.Open);
-            BinaryReader logReader = new BinaryReader(traceLog);
+            FileStream mapFile = new FileStream(fileName, FileMode.Open);
+            BinaryReader mapReader = new BinaryReader(mapFile);
             // Start reading
-            int width = logReader.ReadInt32();
-            int height = logReader.ReadInt32();
-            int tileWidth = logReader.ReadInt32();
-            int tileHeight = logReader.ReadInt32();
+            int width = mapReader.ReadInt32();
+            int height = mapReader.ReadInt32();
+            int tileWidth = mapReader.ReadInt32();
+            int tileHeight = mapReader.ReadInt32();
             // Load all texture information
             sTileFile[] tileFiles = new sTileFile[20];
             for (int j = 0; j < 20; j++)
             {
-                String name = logReader.ReadString();
-                int tW = logReader.ReadInt32();
-                int tH = logReader.ReadInt32();
-                int t = logReader.ReadInt32();
-                int m = logReader.ReadInt32();
-                int o = logReader.ReadInt32();
+                String name = mapReader.ReadString();
+                int rows = mapReader.ReadInt32();
+                int columns = mapReader.ReadInt32();
+                int fileTileWidth = mapReader.ReadInt32();
+                int fileTileHeight = mapReader.ReadInt32();
+                int size = mapReader.ReadInt32();
                 Texture tTexture;
                 // An empty name marks an unused slot, so it gets no texture.
                 if (!Equals(name, ""))
                     tTexture = TextureLoader.FromFile(GameVars.device, name);
                 else
                     tTexture = null;
-                sTileFile tFile = new sTileFile(name, tW, tH, t, m, o, tTexture);
-                tileFiles[j] = tFile;
+                tileFiles[j] = new sTileFile(name, rows, columns, fileTileWidth, fileTileHeight, size, tTexture);
             }
             // Update file, releasing the textures of the map this one replaces
             if (GameVars.tileFiles != null)
@@ -868,20 +867,18 @@ namespace PINK
                 for (int i = 0; i < (width / tileWidth); i++)
                 {
                     // Read tile description
-                    String tTileFile = logReader.ReadString();
+                    String tileFileName = mapReader.ReadString();
                     // row and column select the cell inside the tile sheet; PaintMap multiplies
                     // them by the sheet's tile size for the source rectangle.
-                    int row = logReader.ReadInt32();
-                    int column = logReader.ReadInt32();
-                    int type = logReader.ReadInt32();
-                    // Create tile
-                    sTile tTile = new sTile(tTileFile, row, column, type);
-                    // add tile to map
-                    tiles[j, i] = tTile;
+                    int row = mapReader.ReadInt32();
+                    int column = mapReader.ReadInt32();
+                    int type = mapReader.ReadInt32();
+                    // Create tile and add it to map
+                    tiles[j, i] = new sTile(tileFileName, row, column, type);
                 }
             // Close file
-            logReader.Close();
-            traceLog.Close();
+            mapReader.Close();
+            mapFile.Close();
             GameVars.currentMap = new Map(tileWidth, tileHeight, width, height, tileFiles, tiles);
         }
 
