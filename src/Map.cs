@@ -16,16 +16,16 @@ namespace PINK
 		private int mapHeight;
 		private int tileWidth;
 		private int tileHeight;
-		private sTileFile[] mapHeather;
+		private sTileFile[] mapHeader;
 		private sTile[,] mapData;
 
 
 		/// <summary>
 		/// Sizes are passed on to the other constructor, which assigns mapWidth and mapHeight.
 		/// </summary>
-		public Map(int tWidth, int tHeight,int mWidth,int mHeight, sTileFile[] heather, sTile[,] data):this(tWidth,tHeight,mWidth,mHeight)
+		public Map(int tWidth, int tHeight,int mWidth,int mHeight, sTileFile[] header, sTile[,] data):this(tWidth,tHeight,mWidth,mHeight)
 		{
-			mapHeather=heather;
+			mapHeader=header;
 			mapData=data;
 		}
 
@@ -67,9 +67,9 @@ namespace PINK
 		{
 			int i=0;
 			// No bound check; the name must be in the header or the index runs past the array.
-			while(!object.Equals(name,mapHeather[i].name))
+			while(!object.Equals(name,mapHeader[i].name))
 				i++;
-			return mapHeather[i];
+			return mapHeader[i];
 		}
 		public void AddFile(sTileFile tFile)
 		{
@@ -77,23 +77,23 @@ namespace PINK
 				int i=0;
 				// Searches the first 19 slots; if the name is found, nothing is added, so names
 				// stay unique.
-				while(!object.Equals(tFile.name,mapHeather[i].name)&& i<19)
+				while(!object.Equals(tFile.name,mapHeader[i].name)&& i<19)
 					i++;
 				if(i>=19)//Cannot find file with such name
 				{
 					i=0;
 					// An empty name marks a free slot; when all are taken the file is silently
 					// dropped.
-					while(!"".Equals(mapHeather[i].name)&& i<19)
+					while(!"".Equals(mapHeader[i].name)&& i<19)
 						i++;
 					if(i<19)
 						//if no more than 19 files  already loaded then add it
-					mapHeather[i]=tFile;
+					mapHeader[i]=tFile;
 				}
 		}
-		public sTileFile[] getHeather()
+		public sTileFile[] getHeader()
 		{
-			return mapHeather;
+			return mapHeader;
 		}
 	}
 }

@@ -37,9 +37,9 @@ namespace PINK.Tests
 			map.AddFile(new sTileFile("more.tga", 1, 1, 32, 32, 0, null));
 			map.AddFile(new sTileFile("more.tga", 5, 5, 32, 32, 0, null));
 			map.AddFile(new sTileFile("tiles.tga", 9, 9, 32, 32, 0, null));
-			Assert.Equal("more.tga", map.getHeather()[1].name);
-			Assert.Equal(1, map.getHeather()[1].rows);
-			Assert.Equal("", map.getHeather()[2].name);
+			Assert.Equal("more.tga", map.getHeader()[1].name);
+			Assert.Equal(1, map.getHeader()[1].rows);
+			Assert.Equal("", map.getHeader()[2].name);
 			Assert.Equal(2, map.getTileFile("tiles.tga").rows);
 		}
 	}
