@@ -194,7 +194,7 @@ namespace PINK
                     case 0:
                         // The event notification is signaled.
                         // Update device state.
-                        UpdateInputState2();
+                        UpdateInputStateOnKeyChange();
                         break;
                     case 1:
                         // Close the thread when the application is shutting down.
@@ -216,7 +216,7 @@ namespace PINK
         /// dialog answers, screen changes and jumps each fire once per press. Held-key movement is
         /// polled per frame in InputPlay instead.
         /// </summary>
-        private void UpdateInputState2()
+        private void UpdateInputStateOnKeyChange()
         {
             // The else-if chain handles exactly one state per notification, so the press that
             // leaves a screen cannot also act on the screen it enters.
