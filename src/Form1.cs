@@ -360,13 +360,12 @@ namespace PINK
         {            
             // Polled every frame from OnPaint, so held keys act continuously. Holding R reloads
             // the level on every frame it stays down.
-            Key[] state = inputDevice.GetPressedKeys();
-            KeyboardState state2 = inputDevice.GetCurrentKeyboardState();
+            Key[] pressedKeys = inputDevice.GetPressedKeys();
             // Play   
             //Restart                
             if (GameVars.levelLoaded && (GameVars.currentDialog==null))
             {
-                if (this.Contains(state, Key.R))
+                if (this.Contains(pressedKeys, Key.R))
                 {
                     LoadLevel(GameVars.levelNumber);
                 }
@@ -374,25 +373,25 @@ namespace PINK
                 if (GameVars.mainChar.Status.Active)
                 {
                     // Activate Time Disturbance
-                    if (this.Contains(state, Key.K) && !GameVars.disturbanceOn)
+                    if (this.Contains(pressedKeys, Key.K) && !GameVars.disturbanceOn)
                     {
                         GameVars.disturbanceOn = true;
                     }
                     // Left
-                    if (this.Contains(state, Key.LeftArrow))
+                    if (this.Contains(pressedKeys, Key.LeftArrow))
                     {
                         // When both arrows are held, Right wins because it is assigned last.
                         GameVars.mainChar.Velocity.X = -GameVars.mainChar.Speed.X;
                         this.Invalidate();
                     }
                     // Right
-                    if (this.Contains(state, Key.RightArrow))
+                    if (this.Contains(pressedKeys, Key.RightArrow))
                     {
                         GameVars.mainChar.Velocity.X = GameVars.mainChar.Speed.X;
                         this.Invalidate();
                     }
                     //
-                    if (this.Contains(state, Key.UpArrow))
+                    if (this.Contains(pressedKeys, Key.UpArrow))
                     {
                         // Climb Up
                         // Check for posible exit
@@ -435,7 +434,7 @@ namespace PINK
                             Physics.ClimbUp(GameVars.mainChar);
                         this.Invalidate();
                     }
-                    if (this.Contains(state, Key.DownArrow))
+                    if (this.Contains(pressedKeys, Key.DownArrow))
                     {
                         Physics.ClimbDown(GameVars.mainChar);
                         this.Invalidate();
