@@ -35,10 +35,10 @@ namespace PINK
 		protected int timeDisplayed;
 
 		///<summary>
-		///<para>Flag. Determinate motion direction. If TRUE motion was right side motion</para>
-		///<para>Otherwise it is flag to motion at left</para>
+		///<para>Flag. Determinate motion direction. If TRUE motion was left side motion</para>
+		///<para>Otherwise it is flag to motion at right</para>
 		///</summary>
-		protected bool bDirection;
+		protected bool bDirectionLeft;
 
 		protected AnimConfig animConfig;
 
@@ -83,7 +83,7 @@ namespace PINK
 			// Keep playing when the same motion and direction are requested, or when the running
 			// motion has playAll set and has not finished its cycle yet; a new request is ignored
 			// until then.
-			if ((lastMotion==motionType && bDirection==bDirLeft) ||  ! bAnimDone && motion.playAll)
+			if ((lastMotion==motionType && bDirectionLeft==bDirLeft) ||  ! bAnimDone && motion.playAll)
 			{
 				if(timeDisplayed >= motion.speed)
 				{
@@ -113,7 +113,7 @@ namespace PINK
 				// Motion type 0 keeps the previous direction, so standing still still faces where
 				// the character last moved.
 				if(motion.type!=0)
-					bDirection=bDirLeft;
+					bDirectionLeft=bDirLeft;
 			}
 		}
 
@@ -171,11 +171,11 @@ namespace PINK
 		{
 			get
 			{
-				return bDirection;
+				return bDirectionLeft;
 			}
 			set
 			{
-				bDirection=value;
+				bDirectionLeft=value;
 			}
 		}
 
