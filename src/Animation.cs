@@ -297,7 +297,6 @@ namespace PINK
 			motion[5].repeat=true;
 			motion[5].playAll=false;
 
-			//medium jump
 			motion[6].type=MotionCodes.Die;
 			motion[6].speed=4;
 			motion[6].maxFrames=3;
@@ -305,7 +304,6 @@ namespace PINK
 			motion[6].repeat=false;
 			motion[6].playAll=true;
 
-			//long jump
 			motion[7].type=MotionCodes.Dead;
 			motion[7].speed=4;
 			motion[7].maxFrames=1;
