@@ -952,9 +952,7 @@ namespace PINK
             if (GameVars.mainChar != null)
                 GameVars.mainChar.Animation.Texture.Dispose();
             // Let's try MAIN
-            Texture mainTexture = TextureLoader.FromFile(GameVars.device, "mainChar.tga");            
-            // Every case below loads its own sheet, so this one is released
-            mainTexture.Dispose();
+            Texture mainTexture;
             //
             switch (level)
             {                
