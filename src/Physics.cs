@@ -284,7 +284,7 @@ namespace PINK
 						character.Animation.Animate(MotionCodes.Dead, left);
 						return;
 					}
-				// A dead character never takes the alive branch below. Motion 4 gets here only
+				// A dead character never takes the alive branch below. Dead gets here only
 				// mid-cycle with playAll set, and then it keeps playing whatever is asked.
 				if(!character.Status.Active)
 					character.Animation.Animate(MotionCodes.Die, left);
